@@ -97,7 +97,7 @@ namespace AlembicTest {
       } else {
         timeUntilScreenSwitch -= gameTime.ElapsedGameTime;
         if (timeUntilScreenSwitch < TimeSpan.Zero) {
-          options[selectedIndex].PerformAction.Invoke();
+          options[selectedIndex].PerformAction();
         }
       }
 
@@ -112,7 +112,7 @@ namespace AlembicTest {
 
     private void HandleController(GameTime gameTime) {
       if (controlDevice.IsSelectButtonDown()) {
-        options[selectedIndex].Select.Invoke();
+        options[selectedIndex].Select();
 
         // only play select sound if player had not chosen before
         if (!playerHasChosen) {
