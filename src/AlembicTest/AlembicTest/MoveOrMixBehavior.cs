@@ -31,7 +31,7 @@ namespace AlembicTest
             movedItem.position = new Vector2((int)destinationItem.position.X, (int)destinationItem.position.Y);
             inventory.AddItemToMatrix(movedItem, destinationItem.position);
 
-            if (inventory.GetItemAt(destinationItem.position + new Vector2(0, 1)).canbeFallenInto())
+            if (destinationItem.position.Y < inventory.noOfRows - 1 && inventory.GetItemAt(destinationItem.position + new Vector2(0, 1)).canbeFallenInto())
             {
                 movedItem.updateBehavior = new FallingBehavior(movedItem.updateBehavior.previousBehavior);
             }
