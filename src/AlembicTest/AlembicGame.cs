@@ -253,10 +253,11 @@ namespace AlembicTest
             jukebox.Update(gameTime);
 
             KeyboardState keyboard = Keyboard.GetState();
-            if (keyboard.IsKeyDown(Keys.LeftAlt) && 
+            if ((keyboard.IsKeyDown(Keys.LeftAlt) && 
                 (keyboard.IsKeyDown(Keys.Enter) || keyboard.IsKeyDown(Keys.F4)) || 
-                Keyboard.GetState().IsKeyDown(Keys.F4))
+                Keyboard.GetState().IsKeyDown(Keys.F4)) && gameTime.TotalGameTime - lastUpdate > new TimeSpan(0, 0, 1))
             {
+                lastUpdate = gameTime.TotalGameTime;
                 graphics.ToggleFullScreen();
 
                 
