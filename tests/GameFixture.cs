@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -30,6 +31,8 @@ namespace Alembic.Tests
 
         public GameFixture()
         {
+            // the game writes highscores.alc and its log into the working directory
+            Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory("alembic").FullName);
             new Thread(() => { foreach (Action a in work.GetConsumingEnumerable()) a(); }) { IsBackground = true }.Start();
             Run(() =>
             {
@@ -56,16 +59,45 @@ namespace Alembic.Tests
             error?.Throw();
         }
 
-        // Runs the game's own frame update (fader, jukebox, every enabled component) for this much game time.
-        internal void Step(double seconds = 0)
+        // Hides and stops every screen a test left behind, with its fade, and lets go of every button.
+        internal void Reset()
         {
+            foreach (DrawableGameComponent c in Game.Components.OfType<DrawableGameComponent>())
+            {
+                c.Enabled = false;
+                c.Visible = false;
+            }
+            Set(Game, "fader", null);
+            Pad.Release();
+        }
+
+        // Runs the game's own frame update (fader, jukebox, every enabled component) for this much game time.
+        internal void Step(double seconds = 0, double frame = 0)
+        {
+            MethodInfo update = typeof(Game).GetMethod("DoUpdate", BindingFlags.NonPublic | BindingFlags.Instance);
+            Frames(t => update.Invoke(Game, new object[] { t }), seconds, frame);
+        }
+
+        // Calls one screen's or part's own Update, frame by frame, for this much game time.
+        internal void Frames(Action<GameTime> update, double seconds = 0, double frame = 0)
+        {
+            TimeSpan step = frame > 0 ? TimeSpan.FromSeconds(frame) : Frame;
             do
             {
-                total += Frame;
-                typeof(Game).GetMethod("DoUpdate", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(Game, new object[] { new GameTime(total, Frame) });
-                seconds -= Frame.TotalSeconds;
+                total += step;
+                update(new GameTime(total, step));
+                seconds -= step.TotalSeconds;
             } while (seconds > 0);
+        }
+
+        // Holds a button for one frame, then lets go and waits a little over the control delay.
+        internal void Press(Action<ScriptedDevice> button, ScriptedDevice device = null)
+        {
+            device = device ?? Pad;
+            button(device);
+            Step();
+            device.Release();
+            Step(0.15);
         }
 
         internal T Shown<T>() where T : DrawableGameComponent
