@@ -43,6 +43,7 @@ namespace Alembic.Tests
         {
             f.Frames(t =>
             {
+                FrameworkDispatcher.Update();    // as the game's frame does first: frees finished sounds
                 foreach (MyOverlayComponent o in overlay) o.Update(t);
                 Inv.Update(t);
                 Inv.UpdateController(t);
