@@ -70,12 +70,14 @@ namespace Alembic.Tests
             Play(0.6);
         }
 
-        public int Count(Func<InventoryItem, bool> which)
+        public int Count(Func<InventoryItem, bool> which) { return Count(Inv, which); }
+
+        public static int Count(Inventory inv, Func<InventoryItem, bool> which)
         {
             int n = 0;
-            for (int y = 0; y < Inv.noOfRows; y++)
-                for (int x = 0; x < Inv.noOfColumns; x++)
-                    if (which(At(x, y))) n++;
+            for (int y = 0; y < inv.noOfRows; y++)
+                for (int x = 0; x < inv.noOfColumns; x++)
+                    if (which(inv.GetItemAt(new Vector2(x, y)))) n++;
             return n;
         }
 

@@ -74,7 +74,7 @@ namespace Alembic.Tests
                 List<Inventory> inventories = GameFixture.Get<List<Inventory>>(mode, "inventories");
                 List<MultiplayerStats> stats = GameFixture.Get<List<MultiplayerStats>>(mode, "stats");
                 f.Step(8);                         // the layouts fall in and sell what they sell
-                int stones = Stones(inventories[2]);
+                int stones = Board.Count(inventories[2], i => i is Stone);
                 inventories[0].coinCollector.cash = 50;   // two stones at 25
                 a.Restock = true;
                 f.Step();
@@ -87,7 +87,7 @@ namespace Alembic.Tests
                 a.Restock = false;
                 f.Step(0.5);
                 Assert.Equal(new[] { 0, 0, 2 }, new[] { stats[0].stonesreceived, stats[1].stonesreceived, stats[2].stonesreceived });
-                Assert.Equal(stones + 2, Stones(inventories[2]));
+                Assert.Equal(stones + 2, Board.Count(inventories[2], i => i is Stone));
 
                 Board.Overflow(inventories[1]);
                 Board.Overflow(inventories[2]);
@@ -98,15 +98,6 @@ namespace Alembic.Tests
                 MultiplayerResults results = f.Shown<MultiplayerResults>();
                 Assert.Same(stats, GameFixture.Get<List<MultiplayerStats>>(results, "stats"));
             });
-        }
-
-        private static int Stones(Inventory inv)
-        {
-            int n = 0;
-            for (int y = 0; y < inv.noOfRows; y++)
-                for (int x = 0; x < inv.noOfColumns; x++)
-                    if (inv.GetItemAt(new Vector2(x, y)) is Stone) n++;
-            return n;
         }
 
         [Fact]
