@@ -56,7 +56,7 @@ namespace AlembicTest
             banner = gameRef.SpriteDict["multiplayer"].Clone();
             ColorTools.MapColor(banner, Color.Blue, Color.Brown);
             // assign gamepads
-            for (int i = 0; i < gameRef.gamePads.Count && controlDevices.Count < maxPlayers - 1; i++)
+            for (int i = 0; i < gameRef.gamePads.Count && controlDevices.Count < maxPlayers - 2; i++)
             {
                 joined.Add(false);
                 controlDevices.Add(gameRef.gamePads[i]);
