@@ -61,6 +61,26 @@ namespace Alembic.Tests
         }
 
         [Fact]
+        public void ThreePadsAndBothKeyboardsMakeFourPlayers()
+        {
+            f.Run(() =>
+            {
+                f.Reset();
+                for (int i = 0; i < 3; i++)   // as DetectControllers makes them
+                    f.Game.gamePads.Add(new GamePadDevice(AlembicGame.playerIndexes[i], f.Game.solsticeFont, f.Game.SpriteDict["buttons"], f.Game.SpriteDict["leftthumbstick"]));
+                try
+                {
+                    f.Game.TransferToMultiplayerSetup();
+                    f.Step(1.1);
+                    List<IControlDevice> devices = GameFixture.Get<List<IControlDevice>>(f.Shown<MultiplayerSetup>(), "controlDevices");
+                    Assert.Equal(new[] { 0, 1, 2, 3 }, devices.ConvertAll(d => d.playerIndex));
+                    Assert.IsType<RightKeyboardDevice>(devices[3]);
+                }
+                finally { f.Game.gamePads.Clear(); }
+            });
+        }
+
+        [Fact]
         public void StonesBoughtDropOnTheChosenOpponentAndTheLastOneStandingEndsTheMatch()
         {
             f.Run(() =>
