@@ -48,7 +48,7 @@ namespace AlembicTest
 
         #region game management
         public static PlayerIndex[] playerIndexes = { PlayerIndex.One, PlayerIndex.Two, PlayerIndex.Three, PlayerIndex.Four };
-        public static System.IO.StreamWriter file = new System.IO.StreamWriter("C:\\Users\\player\\Alembic\\log", true);
+        public static System.IO.StreamWriter file = new System.IO.StreamWriter("log", true);
 
         private TimeSpan timePassed;
 
