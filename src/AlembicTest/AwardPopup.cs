@@ -4,8 +4,6 @@ using System;
 
 namespace AlembicTest {
     class AwardPopup : PopupPanel {
-        private bool p;
-
         private bool isMiracle;
 
         private Recipe recipe;
@@ -18,9 +16,9 @@ namespace AlembicTest {
 
         private AlembicGame gameRef;
 
-        public AwardPopup(AlembicGame gameRef, bool p)
+        public AwardPopup(AlembicGame gameRef, bool isMiracle)
             : base(4, 1, gameRef) {
-            this.isMiracle = p;
+            this.isMiracle = isMiracle;
             this.gameRef = gameRef;
             if (isMiracle) {
                 recipe = new Recipe(gameRef.SpriteDict["potions"], ItemCombiner.COLOR_ORANGE, ItemCombiner.COLOR_PURPLE,

@@ -62,15 +62,15 @@ namespace AlembicTest
             flyingCoins.RemoveAll(item => item.isTrashed);
         }
 
-        public virtual void spawnCoins(int p, Vector2 pos, TwinkleAnimation twinkle)// pos in coordinates
+        public virtual void spawnCoins(int amount, Vector2 pos, TwinkleAnimation twinkle)// pos in coordinates
         {
             int currentColor = COIN_VALUES.Length - 1;
 
             while (currentColor >= 0)
             {
-                while (p >= COIN_VALUES[currentColor])
+                while (amount >= COIN_VALUES[currentColor])
                 {
-                    p -= COIN_VALUES[currentColor];
+                    amount -= COIN_VALUES[currentColor];
                     newFlyingCoins.Add(new RotatingCoin(coinSprite, pos, COIN_COLORS[currentColor], twinkle));
                 }
                 currentColor--;

@@ -7,17 +7,13 @@ namespace AlembicTest
     class ContinuePanel : PopupPanel
     {
         private IControlDevice controller;
-        private int p;
-        private int p_2;
         private AlembicGame gameRef;
         private MySpriteFont solsticeFont;
         private TimeSpan timeLeft = new TimeSpan(0,0,10);
 
-        public ContinuePanel(IControlDevice controller, int p, int p_2, AlembicGame gameRef) : base(p, p_2, gameRef)
+        public ContinuePanel(IControlDevice controller, int width, int height, AlembicGame gameRef) : base(width, height, gameRef)
         {
             this.controller = controller;
-            this.p = p;
-            this.p_2 = p_2;
             this.gameRef = gameRef;
             this.solsticeFont = gameRef.solsticeFont;
         }

@@ -33,14 +33,14 @@ namespace AlembicTest
         static int SKIP_BUTTON_YPOS = 450;
         static int SKIP_BUTTON_TIME = 2000;
 
-        public CutSceneComponent(AlembicGame alembicGame, SpriteBatch spriteBatch, MySpriteFont solsticeFont, IControlDevice controllingControlDevice, MySpriteMap image, string p, Color textColor, int cutSceneTime, bool firstAmongSeveral, string songstring, bool isStoryScene):base(alembicGame)
+        public CutSceneComponent(AlembicGame alembicGame, SpriteBatch spriteBatch, MySpriteFont solsticeFont, IControlDevice controllingControlDevice, MySpriteMap image, string text, Color textColor, int cutSceneTime, bool firstAmongSeveral, string songstring, bool isStoryScene):base(alembicGame)
         {
             gameRef = alembicGame;
             this.spriteBatch = spriteBatch;
             this.solsticeFont = solsticeFont;
             this.controllingControlDevice = controllingControlDevice;
-            this.text = p.Split('\n');
-            foreach (string singleString in text)
+            this.text = text.Split('\n');
+            foreach (string singleString in this.text)
             {
                 textLengths.Add(solsticeFont.TextWidth(singleString));
             }

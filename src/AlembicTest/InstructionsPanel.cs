@@ -8,16 +8,14 @@ namespace AlembicTest
     class InstructionsPanel : PopupPanel
     {
         private IControlDevice controller;
-        private int p;
-        private int p_2;
         private AlembicGame gameRef;
         private MySpriteFont solsticeFont;
 
         public InstructionsPanel(IControlDevice controller,
-           int p,
-           int p_2, 
+           int width,
+           int height, 
            AlembicGame gameRef) :
-           base(p, p_2, gameRef)
+           base(width, height, gameRef)
         {
             this.controller = controller;
             this.gameRef = gameRef;

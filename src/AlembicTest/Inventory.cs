@@ -449,9 +449,9 @@ namespace AlembicTest {
             mixDelay = mixDelay - gameTime.ElapsedGameTime;
             moveDelay-=DELTA_T;
         }
-        private bool isSomethingAbove(int p) {
+        private bool isSomethingAbove(int row) {
             for (int x = 0; x < noOfColumns; x++) {
-                if (!(GetItemAt(new Vector2(x,p-1)) is BlankItem)) {
+                if (!(GetItemAt(new Vector2(x,row-1)) is BlankItem)) {
                     return true;
                 }
             }
@@ -525,12 +525,12 @@ namespace AlembicTest {
         void DropNewItems(int amaount, ItemEmitter emitter, bool fromtop) {
             FillGapsWithItems(amaount, emitter, fromtop);
         }
-        internal void spawnCoins(int p, Vector2 pos) {
-            if (p>0) {
+        internal void spawnCoins(int amount, Vector2 pos) {
+            if (amount>0) {
                 TwinkleAnimation glow = new TwinkleAnimation(spriteDict["twinkle"], offSetBySpriteDim(pos,spriteDict["twinkle"]), Color.White);
                 auxAnimations.Add(glow);
-                stat.totalScore+=p;
-                coinCollector.spawnCoins(p, pos, glow);
+                stat.totalScore+=amount;
+                coinCollector.spawnCoins(amount, pos, glow);
             }
         }
         internal void AddExplosionAnimation(Vector2 pos) {
@@ -563,11 +563,11 @@ namespace AlembicTest {
             }
         }
 
-        internal void DropStones(int p)
+        internal void DropStones(int amount)
         {
-            if (p>0) {
-                AlembicGame.Log("bought "+p+" stones");
-                DropNewItems(p, new StoneEmitter(), false);
+            if (amount>0) {
+                AlembicGame.Log("bought "+amount+" stones");
+                DropNewItems(amount, new StoneEmitter(), false);
             }
         }
         public void unlockMoving() {

@@ -192,11 +192,11 @@ namespace AlembicTest
         /**
          * Returns true if there are non-falling items in row
          **/
-        internal bool nonFallingItemsInRow(int p)
+        internal bool nonFallingItemsInRow(int row)
         {
             for (int i = 0; i < NO_OF_COLUMNS; i++)
             {
-                if (!(matrix[i, p] is BlankItem) && !(matrix[i, p].updateBehavior is FallingBehavior))
+                if (!(matrix[i, row] is BlankItem) && !(matrix[i, row].updateBehavior is FallingBehavior))
                 {
                     return true;
                 }

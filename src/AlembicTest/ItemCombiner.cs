@@ -86,9 +86,9 @@ namespace AlembicTest
             AddCombination(COLOR_PURPLE, COLOR_PURPLE, new SecondaryPotion(invRef, COLOR_PURPLE, potionSprite, -1, -1));
         }
 
-        private Potion colorCombine(Color color, Color color_2)
+        private Potion colorCombine(Color color, Color color2)
         {
-            return matrix[(int)colorDict[color], (int)colorDict[color_2]].clone();
+            return matrix[(int)colorDict[color], (int)colorDict[color2]].clone();
         }
 
         private void AddCombination(Color color, Color color2, Potion potion)

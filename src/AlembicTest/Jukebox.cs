@@ -25,9 +25,9 @@ namespace AlembicTest
             currentsong = "";
         }
 
-        internal void FadeToSong(string p)
+        internal void FadeToSong(string songName)
         {
-            nextsong = p;
+            nextsong = songName;
             time = TimeSpan.Zero;
             if (currentsong.Equals(""))
             {

@@ -8,11 +8,11 @@ namespace AlembicTest {
     public int sprite_height;
     public int no_of_frames;
 
-    public MySpriteMap(Texture2D texture2D, int p, int p_2, int p_3) {
+    public MySpriteMap(Texture2D texture2D, int spriteWidth, int spriteHeight, int noOfFrames) {
       this.texture2D = texture2D;
-      this.sprite_width = p;
-      this.sprite_height = p_2;
-      this.no_of_frames = p_3;
+      this.sprite_width = spriteWidth;
+      this.sprite_height = spriteHeight;
+      this.no_of_frames = noOfFrames;
     }
 
     internal MySpriteMap Clone() {

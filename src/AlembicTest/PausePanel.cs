@@ -12,10 +12,10 @@ namespace AlembicTest
         private AlembicGame gameRef;
 
         public PausePanel(IControlDevice controller,
-            int p,
-            int p_2,
+            int width,
+            int height,
             AlembicGame gameRef) :
-            base(p, p_2, gameRef) {
+            base(width, height, gameRef) {
             this.controller = controller;
             this.gameRef = gameRef;
             this.solsticeFont = gameRef.solsticeFont;

@@ -2,18 +2,12 @@ namespace AlembicTest
 {
     class PopupPanel
     {
-        private int p;
-        private int p_2;
-
         protected GreenPanel panel;
         protected Microsoft.Xna.Framework.Vector2 position;
 
-        public PopupPanel(int p, int p_2, AlembicGame gameRef)
+        public PopupPanel(int width, int height, AlembicGame gameRef)
         {
-            this.p = p;
-            this.p_2 = p_2;
-
-            panel = new GreenPanel(gameRef.SpriteDict["green"], new Microsoft.Xna.Framework.Vector2(0, 0), p, p_2);
+            panel = new GreenPanel(gameRef.SpriteDict["green"], new Microsoft.Xna.Framework.Vector2(0, 0), width, height);
             Microsoft.Xna.Framework.Vector2 position = gameRef.CenterPosition(panel.getWidth(), panel.getHeight());
             panel.position = position;
             this.position = position;

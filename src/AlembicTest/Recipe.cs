@@ -15,14 +15,14 @@ namespace AlembicTest
             private static Color TEXT_COLOR = Color.Yellow;
 
 
-            public Recipe(MySpriteMap mySpriteMap, Color color, Color color_2, Color color_3, Vector2 pos, bool p, MySpriteFont font)
+            public Recipe(MySpriteMap mySpriteMap, Color color1, Color color2, Color color3, Vector2 pos, bool qmark, MySpriteFont font)
             {
                 this.mySpriteMap = mySpriteMap;
-                this.color1 = color;
-                this.color2 = color_2;
-                this.color3 = color_3;
+                this.color1 = color1;
+                this.color2 = color2;
+                this.color3 = color3;
                 this.pos = pos;
-                this.qmark = p;
+                this.qmark = qmark;
                 this.font = font;
             }
 

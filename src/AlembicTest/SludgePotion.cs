@@ -6,14 +6,14 @@ namespace AlembicTest {
 
         public SludgePotion(Inventory invRef,
             Color color,
-            MySpriteMap blueitems,
-            int p,
-            int p_2)
-            : base(invRef, color, blueitems, p, p_2)
+            MySpriteMap potionSprite,
+            int x,
+            int y)
+            : base(invRef, color, potionSprite, x, y)
         {
-            this.spriteToUse = new Rectangle(0, 2*blueitems.sprite_height,
-                                        blueitems.sprite_width, 
-                                        blueitems.sprite_height);
+            this.spriteToUse = new Rectangle(0, 2*potionSprite.sprite_height,
+                                        potionSprite.sprite_width, 
+                                        potionSprite.sprite_height);
         }
         internal override Potion clone()
         {

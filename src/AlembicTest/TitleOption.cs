@@ -19,10 +19,10 @@ namespace AlembicTest
 
         private MyDelegate del;
 
-        public TitleOption(Vector2 vector2, String p, MySpriteFont font, MyDelegate del)
+        public TitleOption(Vector2 position, String text, MySpriteFont font, MyDelegate del)
         {
-            this.position = vector2;
-            this.text = p;
+            this.position = position;
+            this.text = text;
             this.font = font;
             this.del = del;
         }
