@@ -27,11 +27,11 @@ namespace AlembicTest {
             set { trashed = value; }
         }
 
-        public AnimatedSprite(MySpriteMap coinSprite,
+        public AnimatedSprite(MySpriteMap sprite,
                                 Vector2 position, 
                                 Color color)
         {
-            this.sprite = coinSprite;
+            this.sprite = sprite;
             this.position = new Vector2(position.X, position.Y);
             this.color = color;
             this.trashed = false;

@@ -18,10 +18,10 @@ namespace AlembicTest
         float pitch;
         private static float speed = .6f;
 
-        public DisappearingText(String text, Vector2 vector2, SpriteFont comboFont, Color color, SoundEffect comboSound, float pitch)
+        public DisappearingText(String text, Vector2 pos, SpriteFont comboFont, Color color, SoundEffect comboSound, float pitch)
         {
             this.text = text;
-            this.pos = vector2;
+            this.pos = pos;
             this.comboFont = comboFont;
             this.isTrashed = false;
             this.color = color;

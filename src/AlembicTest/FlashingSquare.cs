@@ -8,8 +8,8 @@ namespace AlembicTest {
     private TimeSpan frequency = new TimeSpan(0, 0, 0, 0, 500);
     private TimeSpan progress = TimeSpan.Zero;
 
-    public FlashingSquare(MySpriteMap mySpriteMap, Vector2 vector2, Color color)
-      : base(mySpriteMap, vector2, color) {
+    public FlashingSquare(MySpriteMap sprite, Vector2 position, Color color)
+      : base(sprite, position, color) {
       this.frame = 1;
       this.flashing = false;
       this.increasing = true;

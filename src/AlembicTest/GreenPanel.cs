@@ -11,10 +11,10 @@ namespace AlembicTest
         private int width;
         private int height;
 
-        public GreenPanel(MySpriteMap mySpriteMap, Vector2 vector2, int width, int height)
+        public GreenPanel(MySpriteMap mySpriteMap, Vector2 position, int width, int height)
         {
             this.mySpriteMap = mySpriteMap;
-            this.position = vector2;
+            this.position = position;
             this.width = width;
             this.height = height;
         }

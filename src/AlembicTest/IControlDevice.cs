@@ -44,7 +44,7 @@ namespace AlembicTest
             return this.playerIndex.CompareTo((other as IControlDevice).playerIndex);
         }
 
-        public void DrawInstructions(Vector2 vector2, SpriteBatch spriteBatch, MySpriteFont solsticeFont, int yoff, bool drawrestock, bool centered)
+        public void DrawInstructions(Vector2 position, SpriteBatch spriteBatch, MySpriteFont solsticeFont, int yoff, bool drawrestock, bool centered)
         {
             int length = DirectionsWidth() + solsticeFont.TextWidth("+") + ((drawrestock) ? RestockWidth() : SelectWidth());
             int heightDiff = 24;
@@ -52,21 +52,21 @@ namespace AlembicTest
 
             if (centered)
             {
-                xbegin = (int)vector2.X - (length / 2);
+                xbegin = (int)position.X - (length / 2);
             }
             else
             {
-                xbegin = (int)vector2.X;
+                xbegin = (int)position.X;
             }
-            DrawDirections(spriteBatch, new Vector2(xbegin, (int)vector2.Y + yoff + (heightDiff - DirectionsHeight() / 2)));
-            solsticeFont.DrawString(spriteBatch, "+", new Vector2(xbegin + DirectionsWidth(), (int)vector2.Y + yoff + 20), Color.White);
+            DrawDirections(spriteBatch, new Vector2(xbegin, (int)position.Y + yoff + (heightDiff - DirectionsHeight() / 2)));
+            solsticeFont.DrawString(spriteBatch, "+", new Vector2(xbegin + DirectionsWidth(), (int)position.Y + yoff + 20), Color.White);
             if (!drawrestock)
             {
-                DrawSelect(spriteBatch, new Vector2(xbegin + DirectionsWidth() + solsticeFont.TextWidth("+"), (int)vector2.Y + yoff + 20));
+                DrawSelect(spriteBatch, new Vector2(xbegin + DirectionsWidth() + solsticeFont.TextWidth("+"), (int)position.Y + yoff + 20));
             }
             else 
             {
-                DrawRestock(spriteBatch, new Vector2(xbegin + DirectionsWidth() + solsticeFont.TextWidth("+"), (int)vector2.Y + yoff + 20));
+                DrawRestock(spriteBatch, new Vector2(xbegin + DirectionsWidth() + solsticeFont.TextWidth("+"), (int)position.Y + yoff + 20));
             }
         }
     }

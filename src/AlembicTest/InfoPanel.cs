@@ -21,7 +21,7 @@ namespace AlembicTest
         private bool blink;
         private TimeSpan lastUpdate;
 
-        public InfoPanel(Dictionary<string, MySpriteMap> mySpriteMap, MySpriteFont font, Vector2 vector2, int segments) : base(mySpriteMap, vector2, segments)
+        public InfoPanel(Dictionary<string, MySpriteMap> spriteDict, MySpriteFont font, Vector2 position, int segments) : base(spriteDict, position, segments)
         {
             this.font = font;
             this.hideTime = false;

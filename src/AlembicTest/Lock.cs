@@ -6,15 +6,15 @@ namespace AlembicTest {
 
         public Lock(Inventory invRef,
                     Color color,
-                    MySpriteMap mySpriteMap,
+                    MySpriteMap sprite,
                     int x,
                     int y)
             : base(invRef, new FallableBehavior(), new NotMovingBehavior(), x, y,
-                   new Rectangle(0, 17 * mySpriteMap.sprite_height, 
-                        mySpriteMap.sprite_width, mySpriteMap.sprite_height), 
+                   new Rectangle(0, 17 * sprite.sprite_height, 
+                        sprite.sprite_width, sprite.sprite_height), 
                    "Lock")
         {
-            this.sprite = mySpriteMap.Clone();
+            this.sprite = sprite.Clone();
             ColorTools.MapColor(this.sprite, Color.Blue, Color.DarkGoldenrod);
             ColorTools.MapColor(this.sprite, Color.Red, Color.Gold);
         }

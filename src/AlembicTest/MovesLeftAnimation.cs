@@ -91,15 +91,15 @@ namespace AlembicTest
 
         public bool deadAndDone;
  
-        public MovesLeftAnimation(MySpriteMap character, MySpriteMap button, Vector2 vector2)
+        public MovesLeftAnimation(MySpriteMap character, MySpriteMap button, Vector2 position)
         {
             this.character = character;
             this.button = button;
-            position = vector2;
+            this.position = position;
             charBasePosition = new Vector2(position.X + 12f,
                                            position.Y + (character.sprite_height / 5));
             charPosition = charBasePosition;
-            position.X += 2;
+            this.position.X += 2;
             walkingFrames.Add("SW", walkingFramesSW);
             walkingFrames.Add("NW", walkingFramesNW);
             walkingFrames.Add("SE", walkingFramesSE);

@@ -44,10 +44,10 @@ namespace AlembicTest
             SCROLLING_DOWN
         }
 
-        public MyScrollPanel(Dictionary<string, MySpriteMap> spriteDict, Vector2 vector2, int segments)
+        public MyScrollPanel(Dictionary<string, MySpriteMap> spriteDict, Vector2 position, int segments)
         {
             this.scrollSprite = spriteDict["scroll"];
-            this.position = vector2;
+            this.position = position;
             this.segments = segments;
             this.curtainSprite = spriteDict["curtain"];
             this.greenSprite = spriteDict["green"];

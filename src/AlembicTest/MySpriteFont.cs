@@ -15,14 +15,14 @@ namespace AlembicTest
             this.texture2D = texture2D;
         }
 
-        internal void DrawString(SpriteBatch spriteBatch, string text, Vector2 vector2, Color color)
+        internal void DrawString(SpriteBatch spriteBatch, string text, Vector2 position, Color color)
         {
                 spriteBatch.Begin();
                 int i = 0;
                 foreach (char c in text)
                 {
                     int font_code = c - 32;
-                    spriteBatch.Draw(texture2D, new Rectangle((int)(vector2.X + i * sprite_width), (int)vector2.Y, 
+                    spriteBatch.Draw(texture2D, new Rectangle((int)(position.X + i * sprite_width), (int)position.Y, 
                                         sprite_width, sprite_height), 
                                         new Rectangle(font_code * sprite_width, 0, 
                                         sprite_width, sprite_height),color);

@@ -33,9 +33,9 @@ namespace AlembicTest
             return type + " at " + base.position;
         }
 
-        protected Vector2 offsetBySpriteDim(Vector2 vector2)
+        protected Vector2 offsetBySpriteDim(Vector2 coords)
         {
-            return new Vector2(vector2.X + (int)Math.Floor((this.invRef.spriteDict["square"].sprite_width - this.sprite.sprite_width) / 2.0), vector2.Y + (int)Math.Floor((this.invRef.spriteDict["square"].sprite_width - this.sprite.sprite_height) / 2.0));  
+            return new Vector2(coords.X + (int)Math.Floor((this.invRef.spriteDict["square"].sprite_width - this.sprite.sprite_width) / 2.0), coords.Y + (int)Math.Floor((this.invRef.spriteDict["square"].sprite_width - this.sprite.sprite_height) / 2.0));  
         }
     }
 }

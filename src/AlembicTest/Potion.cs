@@ -67,12 +67,12 @@ namespace AlembicTest {
             spriteBatch.End();
         }
 
-        protected Vector2 offsetBySpriteDim(Vector2 vector2) {
+        protected Vector2 offsetBySpriteDim(Vector2 coords) {
             return new Vector2(
-                    vector2.X 
+                    coords.X 
                         + (int) Math.Floor((double) (invRef.spriteDict["square"].sprite_width 
                                                     - potionSprite.sprite_width) / 2),
-                    vector2.Y 
+                    coords.Y 
                         + (int) Math.Floor((double) (invRef.spriteDict["square"].sprite_width 
                                                     - potionSprite.sprite_height) / 2)
                 );

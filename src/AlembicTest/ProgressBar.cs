@@ -30,12 +30,12 @@ namespace AlembicTest
         private int topFrame = 1, bottomFrame = 2;
         private int length;
 
-        public ProgressBar(MySpriteMap mySpriteMap, Vector2 vector2, int length)
+        public ProgressBar(MySpriteMap mySpriteMap, Vector2 position, int length)
         {
             this.mySpriteMap = mySpriteMap;            
             ColorTools.MapColor(this.mySpriteMap, Color.White, Color.Black);
             ColorTools.MapColor(this.mySpriteMap, Color.Red, Color.LightSteelBlue);
-            this.position = vector2;
+            this.position = position;
             this.length = length;
             AlembicGame.Log("progress ctor");
         }

@@ -15,8 +15,8 @@ namespace AlembicTest {
 
         private bool bomb;
 
-        public RecipePanel(Dictionary<String, MySpriteMap> spriteDict, MySpriteFont font, Vector2 vector2, bool miracle, bool bomb) :
-            base(spriteDict, vector2, 2) {
+        public RecipePanel(Dictionary<String, MySpriteMap> spriteDict, MySpriteFont font, Vector2 position, bool miracle, bool bomb) :
+            base(spriteDict, position, 2) {
             this.font = font;
             this.spriteDict = spriteDict;
             this.miracle = miracle;

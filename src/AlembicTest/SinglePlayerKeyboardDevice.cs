@@ -3,8 +3,8 @@ namespace AlembicTest
 {
     class SinglePlayerKeyboardDevice : AbstractKeyboardDevice
     {
-        public SinglePlayerKeyboardDevice(MySpriteFont solsticeFont, MySpriteMap mySpriteMap)
-            : base(solsticeFont,mySpriteMap)
+        public SinglePlayerKeyboardDevice(MySpriteFont solsticeFont, MySpriteMap directionSprite)
+            : base(solsticeFont,directionSprite)
         {
             PAUSE_BUTTON =  Keys.Escape;
             PAUSE_STRING = "ESC";

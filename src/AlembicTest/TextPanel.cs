@@ -11,14 +11,14 @@ namespace AlembicTest {
         private bool leftJustify;
         private static int LINE_SPACING = 14;
 
-        public TextPanel(MySpriteFont mySpriteFont,
-            Dictionary<string, MySpriteMap> mySpriteMap,
-            Vector2 vector2,
+        public TextPanel(MySpriteFont font,
+            Dictionary<string, MySpriteMap> spriteDict,
+            Vector2 position,
             int p,
             string text,
             bool leftJustify) :
-            base(mySpriteMap, vector2, 1) {
-            this.font = mySpriteFont;
+            base(spriteDict, position, 1) {
+            this.font = font;
             this.text = text.Split('\n');
             this.leftJustify = leftJustify;
         }
