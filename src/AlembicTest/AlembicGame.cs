@@ -22,7 +22,7 @@ namespace AlembicTest
         public Dictionary<string, SoundEffect> SoundDict = new Dictionary<string, SoundEffect>();
 
         public MySpriteFont solsticeFont;
-        private MyDrawableGameComponent infiniteMode;
+        private MyDrawableGameComponent timeAttackMode;
         private MyDrawableGameComponent tempStartScreen;
         private MyDrawableGameComponent titleScreen;
         private MyDrawableGameComponent highScore;
@@ -310,10 +310,10 @@ namespace AlembicTest
         }
         internal void TransferToTimeAttack()
         {
-            Components.Remove(infiniteMode);
-            infiniteMode = new TimeAttackModeComponent(this, spriteBatch, controllingControlDevice);
-            Components.Add(infiniteMode);
-            fader = new Fader(spriteBatch, SpriteDict["square"], titleScreen, infiniteMode, new TimeSpan(0, 0, 2));
+            Components.Remove(timeAttackMode);
+            timeAttackMode = new TimeAttackModeComponent(this, spriteBatch, controllingControlDevice);
+            Components.Add(timeAttackMode);
+            fader = new Fader(spriteBatch, SpriteDict["square"], titleScreen, timeAttackMode, new TimeSpan(0, 0, 2));
 
         }
         internal void TransferToStart(DrawableGameComponent fromComponent)
@@ -336,7 +336,7 @@ namespace AlembicTest
             Components.Remove(highScore);
             highScore = new HighScore(this, spriteBatch, solsticeFont, controllingControlDevice, score);
             Components.Add(highScore);
-            fader = new Fader(spriteBatch, SpriteDict["square"], infiniteMode, highScore, new TimeSpan(0, 0, 2));
+            fader = new Fader(spriteBatch, SpriteDict["square"], timeAttackMode, highScore, new TimeSpan(0, 0, 2));
 
         }
         internal void TransferToMultiplayerSetup()

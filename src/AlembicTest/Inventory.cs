@@ -311,7 +311,7 @@ namespace AlembicTest {
             List<List<Potion>> foundTeams = matrix.findAllAdjoiningSets();
             if (PotionsAreStable()) {
                 foreach (List<Potion> team in foundTeams) {
-                    int totalMultiplayer = 0;
+                    int totalMultiplier = 0;
                         
                     if (team.Count>=team[0].setSize &&
                         gameTime.TotalGameTime-lastAdjoiningTime >
@@ -333,7 +333,7 @@ namespace AlembicTest {
                         foreach (Potion item in team) {
                             item.updateBehavior = new DisappearingBehavior(gameTime, currentCombo);
                             lastAdjoiningTime = gameTime.TotalGameTime;
-                            totalMultiplayer += currentCombo;
+                            totalMultiplier += currentCombo;
                         }
                         if (currentCombo>1) {
                             stat.maxCombo = Math.Max(stat.maxCombo, currentCombo);
@@ -343,7 +343,7 @@ namespace AlembicTest {
                                 (float) (Math.Min((float)currentCombo/10 - 1, 1))));
                         }
                         currentCombo++;
-                        stat.biggestSell = Math.Max(totalMultiplayer,stat.biggestSell);
+                        stat.biggestSell = Math.Max(totalMultiplier,stat.biggestSell);
                         comboTime=new TimeSpan(0,0,0,0,COMBO_DELTA_T_MS);
                     }
                 }
@@ -522,8 +522,8 @@ namespace AlembicTest {
             }
         }
         
-        void DropNewItems(int amaount, ItemEmitter emitter, bool fromtop) {
-            FillGapsWithItems(amaount, emitter, fromtop);
+        void DropNewItems(int amount, ItemEmitter emitter, bool fromtop) {
+            FillGapsWithItems(amount, emitter, fromtop);
         }
         internal void spawnCoins(int amount, Vector2 pos) {
             if (amount>0) {

@@ -188,23 +188,23 @@ namespace AlembicTest
 
         }
 
-        private int GetRank(InventoryItem second)
+        private int GetRank(InventoryItem item)
         {
-            if (second is PrimaryPotion)
+            if (item is PrimaryPotion)
                 return 0;
-            if (second is SecondaryPotion)
+            if (item is SecondaryPotion)
                 return 1;
-            if (second is SludgePotion)
+            if (item is SludgePotion)
                 return 3;
-            if (second is BombPotion)
+            if (item is BombPotion)
                 return 4;
-            if (second is MiraclePotion)
+            if (item is MiraclePotion)
                 return 5;
-            if (second is Stone)
+            if (item is Stone)
                 return 6;
-            if (second is Key)
+            if (item is Key)
                 return 7;
-            if (second is Lock)
+            if (item is Lock)
                 return 8;
             throw new System.NotImplementedException();
         }

@@ -5,7 +5,7 @@ namespace AlembicTest
 {
     class Key : OtherItem
     {
-        public Key(Inventory invRef, Color COLOR_KEY, MySpriteMap sprite, int x, int y)
+        public Key(Inventory invRef, Color color, MySpriteMap sprite, int x, int y)
             : base(invRef, new FallableBehavior(), new KeyMoveBehavior(), x, y,
             new Rectangle(0, 7 * sprite.sprite_height, sprite.sprite_width, sprite.sprite_height), "Key")
         {

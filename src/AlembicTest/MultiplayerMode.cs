@@ -37,12 +37,12 @@ namespace AlembicTest
         MySpriteMap gameset;
         List<MultiplayerStats> stats = new List<MultiplayerStats>();
 
-        public MultiplayerMode(AlembicGame alembicGame, SpriteBatch spriteBatch, List<IControlDevice> list, MultiplayerSettings settings)
+        public MultiplayerMode(AlembicGame alembicGame, SpriteBatch spriteBatch, List<IControlDevice> controlDevices, MultiplayerSettings settings)
             : base(alembicGame)
         {
             gameRef = alembicGame;
             this.spriteBatch = spriteBatch;
-            this.controlDevices = list;
+            this.controlDevices = controlDevices;
             this.settings = settings;
             int totalWidth = INV_AREA_SIZE * controlDevices.Count;
             Vector2 coords = gameRef.CenterPosition(totalWidth, 0);

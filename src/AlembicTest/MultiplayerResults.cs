@@ -142,13 +142,13 @@ namespace AlembicTest {
           new Vector2(walkingShadax.position.X, 0) + new Vector2(localyOffset, yoffset + drawRow++ * lineSpace), Color.White);
 
         // bomb effectiveness
-        double bombEffecitveness;
+        double bombEffectiveness;
         if (stats[i].itemsShatteredByBomb == 0) {
-          bombEffecitveness = 100.0;
+          bombEffectiveness = 100.0;
         } else {
-          bombEffecitveness = (double)(stats[i].stonesShattered + stats[i].sludgeShatterdByBomb) / stats[i].itemsShatteredByBomb * 100.0;
+          bombEffectiveness = (double)(stats[i].stonesShattered + stats[i].sludgeShatterdByBomb) / stats[i].itemsShatteredByBomb * 100.0;
         }
-        solsticeFont.DrawString(spriteBatch, String.Format("{0:F1}%", bombEffecitveness),
+        solsticeFont.DrawString(spriteBatch, String.Format("{0:F1}%", bombEffectiveness),
           new Vector2(walkingShadax.position.X, 0) + new Vector2(localyOffset, yoffset + drawRow++ * lineSpace), Color.White);
       }
 

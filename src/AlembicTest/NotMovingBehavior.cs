@@ -8,8 +8,8 @@ namespace AlembicTest {
             : base() {
         }
         public override void performMoveInto(Inventory inventory,
-            InventoryItem inventoryItem1,
-            InventoryItem inventoryItem2) {
+            InventoryItem movedItem,
+            InventoryItem destinationItem) {
         }
         internal override bool canMoveInto(InventoryItem inventoryItem) {
             return false;

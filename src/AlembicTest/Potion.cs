@@ -33,12 +33,12 @@ namespace AlembicTest {
         public int setSize = 4;
         public Potion(Inventory invRef,
             Color color,
-            MySpriteMap blueitems,
+            MySpriteMap potionSprite,
             int x,
             int y)
             : base(invRef, new FallableBehavior(), new MoveOrMixBehavior(), x, y)
         {
-            this.potionSprite = blueitems;
+            this.potionSprite = potionSprite;
             this.color = color;
         }
 

@@ -4,7 +4,7 @@ namespace AlembicTest
 {
     class Stone : OtherItem
     {
-        public Stone(Inventory invRef, Color COLOR_STONE, MySpriteMap sprite, int x, int y)
+        public Stone(Inventory invRef, Color color, MySpriteMap sprite, int x, int y)
             : base(invRef, new FallableBehavior(), new CanMoveToBlankBehavior(), x, y, new Rectangle(0, 8 * sprite.sprite_height, sprite.sprite_width, sprite.sprite_height),
                     "Stone")
         {            
