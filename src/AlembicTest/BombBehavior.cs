@@ -9,7 +9,7 @@ namespace AlembicTest
         public System.TimeSpan lifeLeft = new TimeSpan(0,0,0,LIFE_TIME_S);
         public bool IsVibrating{
              get {
-                double percentLifeLeft = 1-(double)lifeLeft.TotalMilliseconds/((double)LIFE_TIME_S*1000);
+                double percentLifeLeft = 1-lifeLeft.TotalMilliseconds/(LIFE_TIME_S*1000);
                 for (int i = 0; i < vibratimes.Length; i++) {
                     if (percentLifeLeft<vibratimes[i]) {
                         return i%2==1;

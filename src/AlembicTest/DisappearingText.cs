@@ -41,7 +41,7 @@ namespace AlembicTest
             if (lifeLeft < new TimeSpan(0, 0, 0, 0, LIFETIME_MS - DisappearingBehavior.TIME_UNTIL_DISAPPEAR_MS))
             {
              
-                int i = (int)((double)lifeLeft.TotalMilliseconds * (Byte.MaxValue) / (LIFETIME_MS - DisappearingBehavior.TIME_UNTIL_DISAPPEAR_MS));
+                int i = (int)(lifeLeft.TotalMilliseconds * (Byte.MaxValue) / (LIFETIME_MS - DisappearingBehavior.TIME_UNTIL_DISAPPEAR_MS));
                 color.A = (Byte)i;
                 pos.Y -= speed; 
             }

@@ -50,10 +50,10 @@ namespace AlembicTest
 
 
             int newRow = (int)Math.Floor(inventoryItem.position.Y + distanceMoved);
-            if (newRow == (int)Math.Floor((double)inventoryItem.position.Y) + 1)
+            if (newRow == (int)Math.Floor(inventoryItem.position.Y) + 1)
             {
                 Vector2 nextloc = new Vector2((int)inventoryItem.position.X, newRow);
-                Vector2 loc = new Vector2((int)inventoryItem.position.X, (int)Math.Floor((double)inventoryItem.position.Y));
+                Vector2 loc = new Vector2((int)inventoryItem.position.X, (int)Math.Floor(inventoryItem.position.Y));
                 inventory.AddItemToMatrix(new BlankItem(inventory,
                                                         (int)inventoryItem.position.X,
                                                         (int)Math.Floor(inventoryItem.position.Y)),

@@ -88,7 +88,7 @@ namespace AlembicTest
 
         private Potion colorCombine(Color color, Color color2)
         {
-            return matrix[(int)colorDict[color], (int)colorDict[color2]].clone();
+            return matrix[colorDict[color], colorDict[color2]].clone();
         }
 
         private void AddCombination(Color color, Color color2, Potion potion)

@@ -135,7 +135,7 @@ namespace AlembicTest
                     }
                     else
                     {
-                        curtainypos = (int)( (curtainMaxypos) - (double)(timeSpan.TotalMilliseconds / (double)SCROLL_TIME_MS) * (double)(curtainMaxypos - curtainMinypos));
+                        curtainypos = (int)( (curtainMaxypos) - timeSpan.TotalMilliseconds / SCROLL_TIME_MS * (curtainMaxypos - curtainMinypos));
                     }
                 }
                 else if (state == State.SCROLLING_DOWN)
@@ -147,7 +147,7 @@ namespace AlembicTest
                     }
                     else
                     {
-                        curtainypos = (int)(curtainMinypos + (double)(timeSpan.TotalMilliseconds / (double)SCROLL_TIME_MS) * (double)(curtainMaxypos - curtainMinypos));
+                        curtainypos = (int)(curtainMinypos + timeSpan.TotalMilliseconds / SCROLL_TIME_MS * (curtainMaxypos - curtainMinypos));
                     }
                 }
                 timeSpan += gameTime.ElapsedGameTime;

@@ -75,7 +75,7 @@ namespace AlembicTest
                 AlembicGame.playerIndexes[0], game1.SpriteDict, game1.FontDict, game1.SoundDict,
                 new Vector2(5 + LEFT_MARGIN, 30), null, new RandomPotionOrStoneEmitter(game1.SpriteDict), true, true, new MultiplayerStats(PlayerIndex.One));
 
-            coin = (CoinCollector)new CoinStack(game1.SpriteDict["coins"], new Vector2(LEFT_MARGIN + inv.width + 5, 30), game1.solsticeFont, game1.SoundDict);
+            coin = new CoinStack(game1.SpriteDict["coins"], new Vector2(LEFT_MARGIN + inv.width + 5, 30), game1.solsticeFont, game1.SoundDict);
             inv.coinCollector = coin;
 
             this.controlDevice = controlDevice;
