@@ -45,11 +45,10 @@ namespace AlembicTest {
         public void Draw(SpriteBatch spriteBatch)
         {
             spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
-            Vector2 output = position;
             spriteBatch.Draw(
                 this.sprite.texture2D,
-                new Rectangle((int)output.X,
-                            (int)output.Y,
+                new Rectangle((int)position.X,
+                            (int)position.Y,
                             sprite.sprite_width,
                             sprite.sprite_height),
                 new Rectangle(0,

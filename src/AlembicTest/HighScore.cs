@@ -137,7 +137,6 @@ namespace AlembicTest
                 if (i != skip)
                 {
                     HighScoreEntry hs = list[i];
-                    string s = hs.initials + "         " + hs.score + "         " + RANKS[i];
                     solsticeFont.DrawString(spriteBatch, hs.initials, pos, COLORS[i]);
                     solsticeFont.DrawString(spriteBatch, "" + hs.score, pos + new Vector2(SCORE_FIELD_WIDTH - solsticeFont.TextWidth("" + hs.score), 0), COLORS[i]);
                     solsticeFont.DrawString(spriteBatch, RANKS[i], pos + new Vector2(SCORE_FIELD_WIDTH + RANK_FIELD_GAP, 0), COLORS[i]);

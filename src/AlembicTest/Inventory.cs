@@ -551,11 +551,10 @@ namespace AlembicTest {
         {
             return matrix.GetAdjacentAndBigCross(toIndex);
         }
-        internal void setMap(InventoryMatrix mapName) {
-            InventoryMatrix newMatrix = mapName;
+        internal void setMap(InventoryMatrix map) {
             for (int i = noOfRows-1; i >noOfVirtualRows-1 ;  i--) {
                 for (int j = noOfColumns-1; j >= 0; j--) {
-                    InventoryItem item = newMatrix.GetItemAt(new Vector2(j,i));
+                    InventoryItem item = map.GetItemAt(new Vector2(j,i));
                     item.position = new Vector2(j, i-noOfVirtualRows);
                     item.invRef = this;
                     AddItem(item, item.position);
