@@ -24,7 +24,7 @@ namespace AlembicTest {
         public Vector2 offset;
         private static int MIX_DELAY_TIME_MS = 500;
         private TimeSpan mixDelay = TimeSpan.Zero;
-        private int moveDelay = 100;
+        private int moveDelay = MOVE_DELAY_TIME;
         private static int DELTA_T = 20;
         public Dictionary<string, MySpriteMap> spriteDict {
             get {

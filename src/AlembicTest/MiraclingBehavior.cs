@@ -22,7 +22,7 @@ namespace AlembicTest
             }
             else
             {
-                item.color = MiraclePotion.COLOR_ARR[(int)Math.Floor(lifeTime.TotalMilliseconds / 50) % MiraclePotion.COLOR_ARR.Length];
+                item.color = MiraclePotion.COLOR_ARR[(int)Math.Floor(lifeTime.TotalMilliseconds / MiraclePotion.COLOR_FLUX_PERIOD_MS) % MiraclePotion.COLOR_ARR.Length];
                 lifeTime -= gameTime.ElapsedGameTime;
             }
         }
