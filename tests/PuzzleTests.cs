@@ -85,6 +85,7 @@ namespace Alembic.Tests
                                 : expected == ItemCombiner.COLOR_SLUDGE ? typeof(SludgePotion)
                                 : expected == R || expected == Y || expected == B ? typeof(PrimaryPotion) : typeof(SecondaryPotion);
                             Assert.IsType(type, mixed);
+                            Assert.Equal(mixed.ToString() + mixed.updateBehavior.ToString(), "" + mixed + mixed.updateBehavior);  // as the log writes them
                         }
                 }
             });

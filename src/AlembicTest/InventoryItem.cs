@@ -42,7 +42,7 @@ namespace AlembicTest
 
         public  abstract void Draw(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch);
 
-        public  abstract string ToString();
+        public  abstract override string ToString();
 
         public abstract bool canBeShattered();
 

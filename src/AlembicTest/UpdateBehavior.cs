@@ -18,7 +18,7 @@ namespace AlembicTest
 
         public abstract bool canBeMovedInto();
 
-        public abstract string ToString();
+        public abstract override string ToString();
 
         public abstract bool isMiracleble();
     }
