@@ -102,6 +102,7 @@ namespace Alembic.Tests
                 Board b = new Board(f);
                 for (int x = 0; x < 4; x++) b.Potion(R, x, 39);
                 for (int x = 0; x < 4; x++) b.Potion(G, x, 38);
+                Assert.Equal(2, GameFixture.Get<InventoryMatrix>(b.Inv, "matrix").findAllAdjoiningSets().Count);  // each set once
                 b.Play(4);
                 Assert.Equal(4 * 1 + 4 * 2, b.Coins.cash);
                 Assert.Equal(2, b.Inv.stat.maxCombo);

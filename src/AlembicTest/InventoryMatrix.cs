@@ -69,16 +69,19 @@ namespace AlembicTest
                     if (!(potTarget.updateBehavior is DisappearingBehavior) && potTarget is Potion)
                     {
                         findAdjoiningPotions((Potion)potTarget, new Vector2(x, y), pots);
-                        foreach (Potion pot in pots)
-                        {
-                            pot.counted = false;
-                        }
                     }
 
                     if (pots.Count > 0)
                     {
                         allPotions.Add(pots);
                     }
+                }
+            }
+            foreach (List<Potion> pots in allPotions)
+            {
+                foreach (Potion pot in pots)
+                {
+                    pot.counted = false;
                 }
             }
             return allPotions;
