@@ -104,7 +104,7 @@ namespace AlembicTest
             if (color == COLOR_ORANGE || color == COLOR_PURPLE || color == COLOR_GREEN)
                 return new SecondaryPotion(invRef, color, potionSprite, (int)pos.X, (int)pos.Y);
             if (color == COLOR_SLUDGE)
-                return new SludgePotion(invRef, COLOR_SLUDGE, potionSprite, -1, -1);
+                return new SludgePotion(invRef, COLOR_SLUDGE, potionSprite, (int)pos.X, (int)pos.Y);
             if (color == COLOR_MIRACLE)
                 return new MiraclePotion(invRef, color, potionSprite, (int)pos.X, (int)pos.Y);
             if (color == COLOR_BOMB)
