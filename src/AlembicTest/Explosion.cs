@@ -6,7 +6,7 @@ namespace AlembicTest
 {
     class Explosion : AnimatedSprite
     {
-        public Explosion(MySpriteMap explosionSprite, Vector2 pos, Color color) : base(explosionSprite,pos,Color.White)
+        public Explosion(MySpriteMap explosionSprite, Vector2 pos, Color color) : base(explosionSprite,pos,color)
         {
         }
 
